@@ -26,8 +26,8 @@ public class PlayerController : MonoBehaviour
         float angle = 90.0f;
 
         // The loop stops as soon as a wall is being generated or the ending phase starts; in that
-        // case the rotation ends partway and isRotatingFlag stays true, which blocks every further
-        // rotate click.
+        // case the rotation ends partway and isRotatingFlag is cleared after the loop, so later
+        // rotate clicks are taken again.
         while (isRotatingFlag && (!fws.getWallGenerating() && !fws.getEndingPhase()))
         {
             switch (axis)
@@ -105,6 +105,7 @@ public class PlayerController : MonoBehaviour
 
             yield return null;
         }
+        isRotatingFlag = false;
     }
 
     /// <summary>
