@@ -9,12 +9,9 @@ using Xunit;
 /// player does nothing; with seed 15 the first five fit.
 /// </summary>
 public class GameTests {
-	const string Hard = "GMode=1";
-	const string TutorialSeen = "Firstrun=1";
-
 	/// <summary>HARD, seed 2: past the first wall, with the second one built around two cubes.</summary>
 	static void toSecondWall () {
-		Play.game (2, TutorialSeen, Hard);
+		Play.game (2, Play.TutorialSeen, Play.Hard);
 		Play.waitFor ("sound: CubeAdd");
 		Play.run ("wait 1");
 	}
@@ -49,7 +46,7 @@ public class GameTests {
 
 	[Fact]
 	public void aFitOpensTheWallAndGrowsTheClusterACollisionReddensShakesAndOffersRetry () {
-		Play.game (2, TutorialSeen, Hard);
+		Play.game (2, Play.TutorialSeen, Play.Hard);
 		Assert.Matches (@"wall: z [\d.]+ hole \(0, 0\)\n", Play.run ("wait 1", "show"));
 		string fit = Play.waitFor ("sound: CubeAdd");
 		Assert.Contains ("sound: Success", fit);
@@ -83,7 +80,7 @@ public class GameTests {
 
 	[Fact]
 	public void everyFifthWallTurnsDisablesAutoSolveAndGivesTheWallBonusALifeAndALevel () {
-		Play.game (15, TutorialSeen, Hard);
+		Play.game (15, Play.TutorialSeen, Play.Hard);
 		Assert.Contains ("sound: WallRotate", Play.waitFor ("sound: Wall5Alert", 80));
 		Assert.Contains ("click AutoSolve refused: not interactable", Play.run ("click AutoSolve"));
 		string before = Play.run ("show");
@@ -110,7 +107,7 @@ public class GameTests {
 		Assert.Contains ("click AutoSolve refused: not interactable", Play.run ("click AutoSolve"));
 		Assert.Contains ("sound: PowerUpReset", Play.waitFor ("sound: PowerUpReset", 14));
 
-		Play.game (1, TutorialSeen);
+		Play.game (1, Play.TutorialSeen);
 		Play.run ("wait 0.5", "click AutoSolve", "wait 30");
 		Assert.False (Play.named ("AutoSolve").GetComponent<Button> ().interactable);
 		Assert.Contains ("sound: PowerUpReset", Play.waitFor ("sound: PowerUpReset", 31));
@@ -118,7 +115,7 @@ public class GameTests {
 
 	[Fact]
 	public void timeWarpSlowsTheWallCountsTenDownThenCoolsDown () {
-		Play.game (1, TutorialSeen, Hard);
+		Play.game (1, Play.TutorialSeen, Play.Hard);
 		Play.run ("wait 1", "click TimeWarp");
 		Assert.Equal (0.1f, Time.timeScale, 3);
 		Assert.True (CameraController.instance.GetComponent<AudioLowPassFilter> ().enabled);
@@ -142,7 +139,7 @@ public class GameTests {
 
 	[Fact]
 	public void pushSpendsACubeLifeToPushTheWallBack () {
-		Play.game (1, TutorialSeen, "Cubelife=1");
+		Play.game (1, Play.TutorialSeen, "Cubelife=1");
 		Play.run ("click PitchUp", "wait 0.5", "click PitchUp", "wait 0.5");
 		float z = Play.wallZ ();
 		Assert.Contains ("sound: WallPush", Play.run ("click Push", "wait 0.5"));
@@ -154,7 +151,7 @@ public class GameTests {
 
 	[Fact]
 	public void boostSpeedsTheWallAndWarpsTheCameraWhileHeld () {
-		Play.game (1, TutorialSeen, Hard);
+		Play.game (1, Play.TutorialSeen, Play.Hard);
 		Play.run ("wait 1");
 		float z = Play.wallZ ();
 		Play.run ("press Boost", "wait 0.2");
@@ -171,7 +168,7 @@ public class GameTests {
 
 	[Fact]
 	public void pauseFreezesTheWallTheTimerAndTheBackgroundAndShowsItsOverlay () {
-		Play.game (1, TutorialSeen, Hard);
+		Play.game (1, Play.TutorialSeen, Play.Hard);
 		Play.run ("wait 1", "click Pause");
 		foreach (string name in new[] { "DarkOverlay", "Gfx", "Audio", "Home", "Help" }) {
 			Assert.True (Play.named (name).activeInHierarchy, name);

@@ -29,7 +29,7 @@ public class MenuTests {
 
 	[Fact]
 	public void startSwitchesToTheGameAndHomeGoesBackWithEachMusic () {
-		Play.menu (1, "Firstrun=1");
+		Play.menu (1, Play.TutorialSeen);
 		string start = Play.run ("click Start", "wait 1.2");
 		Assert.Contains ("anim Main Camera: CameraSwitchSceneAnim", start);
 		Assert.Contains ("scene: MainGame", start);
@@ -44,7 +44,7 @@ public class MenuTests {
 
 	[Fact]
 	public void levelTogglesAndIsKeptNormalStepsPerTurnHardComesOnItsOwn () {
-		Play.menu (1, "Firstrun=1");
+		Play.menu (1, Play.TutorialSeen);
 		Play.run ("click Level");
 		Play.restart ();
 		Assert.Contains ("Level: HARD", Play.run ("wait 2.6", "show"));
@@ -87,7 +87,7 @@ public class MenuTests {
 
 	[Fact]
 	public void audioCyclesAllEffectsOnlyOffAndIsKept () {
-		Play.menu (1, "Firstrun=1");
+		Play.menu (1, Play.TutorialSeen);
 		Play.run ("click Audio");
 		Play.restart ();
 		Assert.Contains ("Audio: [AudioSfx]", Play.run ("wait 2.6", "show"));
@@ -103,7 +103,7 @@ public class MenuTests {
 
 	[Fact]
 	public void leaderboardShowsTheReportedHighScore () {
-		Play.game (2, "Firstrun=1", "GMode=1");
+		Play.game (2, Play.TutorialSeen, Play.Hard);
 		Play.waitFor ("sound: Fail");
 		Play.run ("wait 1.5", "click EndGame", "wait 4");
 		Assert.Contains ("leaderboard: Highscore 6", Play.run ("click Leaderboard"));

@@ -12,6 +12,8 @@ using Xunit;
 /// seeded, runs its commands and returns what it printed.
 /// </summary>
 static class Play {
+	public const string Hard = "GMode=1";
+	public const string TutorialSeen = "Firstrun=1";
 	static readonly string prefsPath = Path.Combine (Path.GetTempPath (), "playerprefs-tests-" + Environment.ProcessId + ".txt");
 	static StringWriter output = new StringWriter ();
 

@@ -7,12 +7,9 @@ using Xunit;
 /// quick-solve bonus, a turn cut short by the wall, and the camera's touch control.
 /// </summary>
 public class RoundTests {
-	const string Hard = "GMode=1";
-	const string TutorialSeen = "Firstrun=1";
-
 	/// <summary>HARD, seed 2: the first wall fits (6 points), the second collides.</summary>
 	static void toRetry (params string[] prefs) {
-		Play.game (2, prefs.Concat (new[] { TutorialSeen, Hard }).ToArray ());
+		Play.game (2, prefs.Concat (new[] { Play.TutorialSeen, Play.Hard }).ToArray ());
 		Play.waitFor ("sound: Fail");
 		Play.run ("wait 1.5");
 		Assert.True (Play.named ("EndGame").activeInHierarchy);
@@ -69,7 +66,7 @@ public class RoundTests {
 
 	[Fact]
 	public void aWallSolvedWithinFiveSecondsEarnsTheQuickSolveBonus () {
-		Play.game (1, TutorialSeen, Hard);
+		Play.game (1, Play.TutorialSeen, Play.Hard);
 		Play.run ("wait 0.5", "press Boost", "wait 1", "release Boost");
 		string shown = Play.run ("wait 2", "show");
 		Assert.Contains ("QuickSolveScoreUp: +5 QUICKSOLVE!", shown);
@@ -78,7 +75,7 @@ public class RoundTests {
 
 	[Fact]
 	public void aTurnCutShortByTheWallDoesNotBlockTheNextTurn () {
-		Play.game (1, TutorialSeen, Hard);
+		Play.game (1, Play.TutorialSeen, Play.Hard);
 		while (Play.wallZ () > 1.06f) {
 			Play.run ("wait 0.0167");
 		}
@@ -91,7 +88,7 @@ public class RoundTests {
 
 	[Fact]
 	public void oneFingerPansWithinBoundsTwoPinchTheZoomAndAButtonFingerDoesNotPan () {
-		Play.game (1, TutorialSeen);
+		Play.game (1, Play.TutorialSeen);
 		Camera cam = CameraController.instance.GetComponent<Camera> ();
 		Play.run ("touch 1 400 900", "wait 0.05", "touch 1 481 900", "wait 0.05");
 		Assert.Equal (-2f, Play.camera ().x, 2);

@@ -18,12 +18,9 @@ namespace GoogleMobileAds.Api {
 	}
 
 	public class AdFailedToLoadEventArgs : EventArgs {
-		public string Message;
 	}
 
 	public class Reward : EventArgs {
-		public string Type = "continue";
-		public double Amount = 1;
 	}
 
 	public class InterstitialAd {

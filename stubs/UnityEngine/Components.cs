@@ -44,10 +44,6 @@ namespace UnityEngine {
 			floats [name] = value;
 		}
 
-		public float GetFloat (string name) {
-			return floats.TryGetValue (name, out float value) ? value : 0f;
-		}
-
 		public void SetTexture (string name, Texture value) {
 			textures [name] = value;
 		}
@@ -58,16 +54,9 @@ namespace UnityEngine {
 
 	public class RenderTexture : Texture {
 		public static RenderTexture active;
-		public readonly int width;
-		public readonly int height;
-
-		RenderTexture (int width, int height) {
-			this.width = width;
-			this.height = height;
-		}
 
 		public static RenderTexture GetTemporary (int width, int height, int depthBuffer) {
-			return new RenderTexture (width, height);
+			return new RenderTexture ();
 		}
 
 		public static void ReleaseTemporary (RenderTexture temp) {
@@ -116,7 +105,7 @@ namespace UnityEngine {
 	public class Animator : Behaviour {
 		static readonly Dictionary<string, (float time, string method)[]> events = new Dictionary<string, (float, string)[]> ();
 		public string defaultState;
-		public string state { get; private set; }
+		string state;
 		float stateTime;
 
 		public static void setEvents (string stateName, params (float time, string method)[] stateEvents) {
@@ -160,15 +149,12 @@ namespace UnityEngine {
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool isPlaying { get; private set; }
 
 		public void Play () {
-			isPlaying = true;
 			if (AudioListener.volume > 0f && volume > 0f) Engine.print ("sound: " + clip.name);
 		}
 
 		public void Stop () {
-			isPlaying = false;
 		}
 	}
 

@@ -61,7 +61,6 @@ namespace UnityEngine {
 			unscaledFrames = 0;
 			scaledTime = 0;
 			Time.timeScale = 1f;
-			Time.time = 0f;
 			Screen.width = 1080;
 			Screen.height = 1920;
 			AudioListener.volume = 1f;
@@ -82,7 +81,6 @@ namespace UnityEngine {
 			Time.unscaledDeltaTime = FrameTime;
 			Time.deltaTime = FrameTime * Time.timeScale;
 			scaledTime += Time.deltaTime;
-			Time.time = (float)scaledTime;
 			Input.beginFrame ();
 
 			Component[] snapshot = components.ToArray ();
@@ -285,7 +283,6 @@ namespace UnityEngine {
 	public static class Time {
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float time { get; internal set; }
 		public static float timeScale = 1f;
 	}
 }

@@ -29,10 +29,6 @@ namespace UnityEngine {
 			return string.Format (CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", x, y);
 		}
 
-		public static Vector2 operator - (Vector2 a, Vector2 b) {
-			return new Vector2 (a.x - b.x, a.y - b.y);
-		}
-
 		public static bool operator == (Vector2 a, Vector2 b) {
 			return a.x == b.x && a.y == b.y;
 		}
@@ -59,9 +55,6 @@ namespace UnityEngine {
 			this.x = x;
 			this.y = y;
 			this.z = z;
-		}
-
-		public Vector3 (float x, float y) : this (x, y, 0f) {
 		}
 
 		public static Vector3 zero { get { return new Vector3 (0f, 0f, 0f); } }

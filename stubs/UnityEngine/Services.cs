@@ -47,10 +47,6 @@ namespace UnityEngine {
 			save ();
 		}
 
-		public static void DeleteAll () {
-			values = new Dictionary<string, int> ();
-			save ();
-		}
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -153,10 +149,7 @@ namespace UnityEngine {
 	}
 
 	public class LocalUser {
-		public bool authenticated { get; private set; }
-
 		public void Authenticate (Action<bool> callback) {
-			authenticated = true;
 			callback (true);
 		}
 	}
