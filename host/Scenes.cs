@@ -266,7 +266,7 @@ public static class Scenes {
 		Transform c = scs.transform;
 		scs.Score = animated ("Score", c, "0");
 		scs.scoreText = scs.Score.GetComponent<Text> ();
-		scs.kyoobScoreUp = animated ("KyoobScoreUp", c, "");
+		scs.kyoobScoreUp = animated ("CubeScoreUp", c, "");
 		scs.wallBonusScoreUp = animated ("WallBonusScoreUp", c, "");
 		scs.multiplierScoreUp = animated ("MultiplierScoreUp", c, "");
 		scs.perfectFitScoreUp = animated ("PerfectFitScoreUp", c, "");

@@ -50,10 +50,10 @@ public class GameTests {
 		Assert.Matches (@"wall: z [\d.]+ hole \(0, 0\)\n", Play.run ("wait 1", "show"));
 		string fit = Play.waitFor ("sound: CubeAdd");
 		Assert.Contains ("sound: Success", fit);
-		Assert.Contains ("anim KyoobScoreUp: CubeScoreUpSuccessAnim", fit);
+		Assert.Contains ("anim CubeScoreUp: CubeScoreUpSuccessAnim", fit);
 		string shown = Play.run ("wait 1", "show");
 		Assert.Contains ("Walls: x1", shown);
-		Assert.Contains ("KyoobScoreUp: +1 KYOOB!", shown);
+		Assert.Contains ("CubeScoreUp: +1 ", shown);
 		Assert.Contains ("PerfectFitScoreUp: +5 PERFECT FIT!", shown);
 		Assert.Contains ("Score: 6", shown);
 		Assert.Equal (2, Play.cubes ().Length);

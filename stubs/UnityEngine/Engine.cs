@@ -239,6 +239,7 @@ namespace UnityEngine {
 				return;
 			}
 			GameObject go = (GameObject)obj;
+			if (go.transform.parent != null) go.transform.parent.children.Remove (go.transform);
 			foreach (Transform child in go.transform.children.ToArray ()) destroyNow (child.gameObject);
 			go.destroyedFlag = true;
 			foreach (Component comp in go.components) comp.destroyedFlag = true;
