@@ -160,8 +160,7 @@ namespace UnityEngine {
 			MethodInfo method = findMethod (target.GetType (), name);
 			if (method == null) return;
 			try {
-				object result = method.Invoke (target, null);
-				if (result is IEnumerator routine) startCoroutine ((MonoBehaviour)target, routine);
+				method.Invoke (target, null);
 			} catch (TargetInvocationException e) {
 				report (e.InnerException);
 			}

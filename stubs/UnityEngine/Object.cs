@@ -62,11 +62,11 @@ namespace UnityEngine {
 		}
 
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object {
-			GameObject clone = Engine.instantiate (original as GameObject ?? ((Component)(Object)original).gameObject);
+			GameObject clone = Engine.instantiate ((GameObject)(Object)original);
 			clone.transform.position = position;
 			clone.transform.rotation = rotation;
 			Engine.awakeHierarchy (clone);
-			return original is GameObject ? (T)(Object)clone : (T)(Object)clone.GetComponent (original.GetType ());
+			return (T)(Object)clone;
 		}
 
 		public static T FindObjectOfType<T> () where T : Object {
@@ -121,10 +121,6 @@ namespace UnityEngine {
 
 		public T[] GetComponents<T> () {
 			return components.OfType<T> ().ToArray ();
-		}
-
-		public Component GetComponent (Type type) {
-			return components.Find (c => type.IsInstanceOfType (c));
 		}
 
 		public T AddComponent<T> () where T : Component {
