@@ -111,7 +111,7 @@ public static class Program {
 		}
 	}
 
-	/// <summary>Prints the texts on active objects, the player's cubes and the wall with its hole.</summary>
+	/// <summary>Prints the texts on active objects, the camera, the player's cubes and the wall with its hole.</summary>
 	static void show () {
 		List<GameObject> objects = Engine.liveObjects ().FindAll (o => o.activeInHierarchy);
 		foreach (GameObject go in objects) {
@@ -123,9 +123,13 @@ public static class Program {
 				Engine.print (go.name + ": [" + image.sprite.name + "]");
 			}
 		}
+		if (CameraController.instance != null) {
+			Engine.print ("camera: " + CameraController.instance.transform.position + " fov " + CameraController.instance.GetComponent<Camera> ().fieldOfView.ToString ("0.##", CultureInfo.InvariantCulture));
+		}
 		IEnumerable<GameObject> cubes = objects.Where (o => o.tag == "Player");
 		if (cubes.Any ()) {
-			Engine.print ("cubes: " + string.Join (" ", cubes.Select (o => o.transform.position)));
+			Material own = UnityEngine.Object.FindObjectOfType<PlayerSpawnerScript> ().playerMaterial;
+			Engine.print ("cubes: " + string.Join (" ", cubes.Select (o => o.transform.position + (o.GetComponent<Renderer> ().material == own ? "" : " " + o.GetComponent<Renderer> ().material.name))));
 		}
 		FrontWallSpawnerScript wall = UnityEngine.Object.FindObjectOfType<FrontWallSpawnerScript> ();
 		if (wall != null) {

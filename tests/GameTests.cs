@@ -65,14 +65,15 @@ public class GameTests {
 		string hole = string.Join (" ", copy.Select (p => new Vector2 (p.x, p.y)).Distinct ().OrderBy (p => p.x).ThenBy (p => p.y));
 		Assert.Contains ("hole " + hole + "\n", shown);
 
-		Vector3 cameraAtRest = Play.camera ();
+		Assert.Contains ("camera: (0, 0, -7) fov 60\n", shown);
 		Assert.Contains ("sound: Fail", Play.waitFor ("anim FailFlash: FailFlashAnim"));
-		Assert.NotEqual (cameraAtRest, Play.camera ());
-		Assert.InRange ((Play.camera () - cameraAtRest).magnitude, 0.001f, 0.36f);
-		Assert.Contains (Engine.liveObjects (), o => o.tag == "Player" && o.GetComponent<Renderer> ().material.name == "Collision");
+		string clash = Play.run ("show");
+		Assert.DoesNotContain ("camera: (0, 0, -7) fov 60\n", clash);
+		Assert.InRange ((CameraController.instance.transform.position - new Vector3 (0, 0, -7)).magnitude, 0.001f, 0.36f);
+		Assert.Matches (@"cubes: [^\n]*\) Collision", clash);
 		Assert.Contains (Engine.liveObjects (), o => o.tag == "FrontWall" && o.GetComponent<Renderer> ().material.name == "Collision");
-		Play.run ("wait 1.5");
-		Assert.Equal (cameraAtRest, Play.camera ());
+		Assert.Contains ("camera: (0, 0, -7) fov 60\n", Play.run ("wait 0.5", "show"));
+		Play.run ("wait 1");
 		Assert.True (Play.named ("EndGame").activeInHierarchy);
 		Assert.True (Play.named ("RetryOverlay").activeInHierarchy);
 		Assert.Contains ("Walls: x1", Play.run ("show"));
@@ -157,13 +158,13 @@ public class GameTests {
 		Play.run ("press Boost", "wait 0.2");
 		Assert.InRange (z - Play.wallZ (), 9f, 11f);
 		Assert.True (CameraController.instance.Warp.GetComponent<ParticleSystem> ().isPlaying);
-		Assert.True (CameraController.instance.GetComponent<Camera> ().fieldOfView > 60f);
+		Assert.Matches (@"camera: \(0, 0, -7\) fov (6[1-9]|[7-9]\d|1\d\d)", Play.run ("show"));
 		Play.run ("release Boost");
 		Assert.False (CameraController.instance.Warp.GetComponent<ParticleSystem> ().isPlaying);
 		z = Play.wallZ ();
 		Play.run ("wait 0.5");
 		Assert.Equal (z - 1.5f, Play.wallZ (), 2);
-		Assert.Equal (60f, CameraController.instance.GetComponent<Camera> ().fieldOfView, 2);
+		Assert.Contains ("camera: (0, 0, -7) fov 60\n", Play.run ("show"));
 	}
 
 	[Fact]

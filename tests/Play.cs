@@ -79,8 +79,4 @@ static class Play {
 	public static float wallZ () {
 		return find<FrontWallSpawnerScript> ().getDistance ();
 	}
-
-	public static Vector3 camera () {
-		return CameraController.instance.transform.position;
-	}
 }

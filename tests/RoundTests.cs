@@ -89,23 +89,14 @@ public class RoundTests {
 	[Fact]
 	public void oneFingerPansWithinBoundsTwoPinchTheZoomAndAButtonFingerDoesNotPan () {
 		Play.game (1, Play.TutorialSeen);
-		Camera cam = CameraController.instance.GetComponent<Camera> ();
-		Play.run ("touch 1 400 900", "wait 0.05", "touch 1 481 900", "wait 0.05");
-		Assert.Equal (-2f, Play.camera ().x, 2);
-		Play.run ("touch 1 1000 900", "wait 0.05", "lift 1", "wait 0.05");
-		Assert.Equal (-5f, Play.camera ().x, 2);
+		Assert.Contains ("camera: (-2, 0, -7) fov 60\n", Play.run ("touch 1 400 900", "wait 0.05", "touch 1 481 900", "wait 0.05", "show"));
+		Assert.Contains ("camera: (-5, 0, -7) fov 60\n", Play.run ("touch 1 1000 900", "wait 0.05", "lift 1", "wait 0.05", "show"));
 
-		Play.run ("touch 1 100 900", "touch 2 1000 900", "wait 0.05", "touch 2 550 900", "wait 0.05");
-		Assert.Equal (105f, cam.fieldOfView, 2);
-		Play.run ("touch 2 110 900", "wait 0.05");
-		Assert.Equal (120f, cam.fieldOfView, 2);
-		Play.run ("touch 2 1000 900", "wait 0.05", "lift 1", "lift 2", "wait 0.05");
-		Assert.Equal (60f, cam.fieldOfView, 2);
+		Assert.Contains ("camera: (-5, 0, -7) fov 105\n", Play.run ("touch 1 100 900", "touch 2 1000 900", "wait 0.05", "touch 2 550 900", "wait 0.05", "show"));
+		Assert.Contains ("camera: (-5, 0, -7) fov 120\n", Play.run ("touch 2 110 900", "wait 0.05", "show"));
+		Assert.Contains ("camera: (-5, 0, -7) fov 60\n", Play.run ("touch 2 1000 900", "wait 0.05", "lift 1", "lift 2", "wait 0.05", "show"));
 
-		Vector3 before = Play.camera ();
-		Play.run ("touch 3 500 900", "click PitchUp", "touch 3 700 900", "wait 0.05");
-		Assert.Equal (before, Play.camera ());
-		Play.run ("lift 3", "wait 0.1", "touch 4 581 900", "wait 0.05", "touch 4 500 900", "wait 0.05");
-		Assert.Equal (before.x + 2f, Play.camera ().x, 2);
+		Assert.Contains ("camera: (-5, 0, -7) fov 60\n", Play.run ("touch 3 500 900", "click PitchUp", "touch 3 700 900", "wait 0.05", "show"));
+		Assert.Contains ("camera: (-3, 0, -7) fov 60\n", Play.run ("lift 3", "wait 0.1", "touch 4 581 900", "wait 0.05", "touch 4 500 900", "wait 0.05", "show"));
 	}
 }
