@@ -232,7 +232,6 @@ public class GameMgr : MonoBehaviour {
 				RetryScript.instance.setTimer (seconds);
 			}
 		}
-		retryCountdown = null;
 		doEndGame ();
 	}
 
