@@ -48,7 +48,7 @@ public class CameraController : MonoBehaviour {
 			return;
 		}
 		DontDestroyOnLoad(gameObject);
-		DontDestroyOnLoad(ps);
+		DontDestroyOnLoad(Warp);
 		
 		cam = GetComponent<Camera>();
 		psIsEnabledFlag = false;

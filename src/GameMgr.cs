@@ -24,6 +24,7 @@ public class GameMgr : MonoBehaviour {
 
 	private FrontWallSpawnerScript fws;
 	private PlayerSpawnerScript pss;
+	private PlayerController pc;
 
 	void Awake () {
 		if (instance == null) {
@@ -46,8 +47,8 @@ public class GameMgr : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The wall check: once the wall reaches the front of the player's cubes, the round ends and
-	/// the fit is checked.
+	/// The wall check: once the wall reaches the front of the player's cubes and no turn is
+	/// running, the round ends and the fit is checked.
 	/// </summary>
 	void Update () {
 		if (sceneID != 1) {
@@ -56,8 +57,9 @@ public class GameMgr : MonoBehaviour {
 		if (fws == null) {
 			fws = FindObjectOfType<FrontWallSpawnerScript> ();
 			pss = FindObjectOfType<PlayerSpawnerScript> ();
+			pc = FindObjectOfType<PlayerController> ();
 		}
-		if (!fws.getWallGenerating () && !fws.getEndingPhase () && !endingStateFlag && fws.getDistance () <= getPlayerFront ()) {
+		if (!fws.getWallGenerating () && !fws.getEndingPhase () && !endingStateFlag && !pc.getisRotating () && fws.getDistance () <= getPlayerFront ()) {
 			endingStateFlag = true;
 			fws.setEndingPhase (true);
 			fws.detectAndChangeWallCubeMaterial ();

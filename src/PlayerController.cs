@@ -25,9 +25,9 @@ public class PlayerController : MonoBehaviour
     {
         float angle = 90.0f;
 
-        // The loop stops as soon as a wall is being generated or the ending phase starts; in that
-        // case the rotation ends partway and isRotatingFlag is cleared after the loop, so later
-        // rotate clicks are taken again.
+        // The loop does not run while a wall is being generated or in the ending phase. The wall
+        // check waits for a running turn, so a turn is not cut short; isRotatingFlag is cleared
+        // after the loop, so later rotate clicks are taken again.
         while (isRotatingFlag && (!fws.getWallGenerating() && !fws.getEndingPhase()))
         {
             switch (axis)

@@ -24,9 +24,8 @@ public class StarFieldScript : MonoBehaviour
             return;
         }
         DontDestroyOnLoad(this.gameObject);
-        DontDestroyOnLoad(ps);
-
         ps = GameObject.FindGameObjectWithTag("StarField").GetComponent<ParticleSystem>();
+        DontDestroyOnLoad(ps);
 
     }
 

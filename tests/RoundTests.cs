@@ -74,13 +74,13 @@ public class RoundTests {
 	}
 
 	[Fact]
-	public void aTurnCutShortByTheWallDoesNotBlockTheNextTurn () {
+	public void aTurnMadeAsTheWallArrivesEndsBeforeTheCheckAndDoesNotBlockTheNextTurn () {
 		Play.game (1, Play.TutorialSeen, Play.Hard);
-		while (Play.wallZ () > 1.06f) {
+		while (Play.wallZ () > 1.01f) {
 			Play.run ("wait 0.0167");
 		}
-		Play.run ("click RollLeft");
-		Play.waitFor ("sound: CubeAdd");
+		string round = Play.run ("click RollLeft") + Play.waitFor ("sound: CubeAdd");
+		Assert.InRange (round.IndexOf ("sound: Rotate"), 0, round.IndexOf ("sound: Success"));
 		Play.run ("wait 1");
 		Assert.False (Play.find<PlayerController> ().getisRotating ());
 		Assert.Contains ("sound: Rotate", Play.run ("click RollLeft", "wait 0.1"));
