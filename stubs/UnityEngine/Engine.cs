@@ -260,9 +260,7 @@ namespace UnityEngine {
 
 		static void load (string name) {
 			foreach (GameObject go in objects.ToArray ()) {
-				Transform root = go.transform;
-				while (root.parent != null) root = root.parent;
-				if (!root.gameObject.keptFlag) destroyNow (go);
+				if (!go.transform.root.gameObject.keptFlag) destroyNow (go);
 			}
 			objects.RemoveAll (go => go.destroyedFlag);
 			components.RemoveAll (c => c.destroyedFlag);

@@ -56,9 +56,7 @@ namespace UnityEngine {
 		public static void DontDestroyOnLoad (Object target) {
 			if (isNull (target)) return;
 			GameObject go = target as GameObject ?? ((Component)target).gameObject;
-			Transform root = go.transform;
-			while (root.parent != null) root = root.parent;
-			root.gameObject.keptFlag = true;
+			go.transform.root.gameObject.keptFlag = true;
 		}
 
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object {
@@ -220,6 +218,11 @@ namespace UnityEngine {
 				position = pos;
 				rotation = rot;
 			}
+		}
+
+		/// <summary>The topmost transform above this one, or this one.</summary>
+		internal Transform root {
+			get { return ReferenceEquals (parentTransform, null) ? this : parentTransform.root; }
 		}
 
 		public Vector3 position {
