@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// How a round ends and what the player does then: the retry choices, the end of a game, the
-/// quick-solve bonus, a turn cut short by the wall, and the camera's touch control.
+/// quick-solve bonus, a turn made as the wall arrives, and the camera's touch control.
 /// </summary>
 public class RoundTests {
 	/// <summary>HARD, seed 2: the first wall fits (6 points), the second collides.</summary>
