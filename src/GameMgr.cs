@@ -59,7 +59,7 @@ public class GameMgr : MonoBehaviour {
 			pss = FindObjectOfType<PlayerSpawnerScript> ();
 			pc = FindObjectOfType<PlayerController> ();
 		}
-		if (!fws.getWallGenerating () && !fws.getEndingPhase () && !endingStateFlag && !pc.getisRotating () && fws.getDistance () <= getPlayerFront ()) {
+		if (!fws.getWallGenerating () && !fws.getEndingPhase () && !endingStateFlag && !pc.getIsRotating () && fws.getDistance () <= getPlayerFront ()) {
 			endingStateFlag = true;
 			fws.setEndingPhase (true);
 			fws.detectAndChangeWallCubeMaterial ();

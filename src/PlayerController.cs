@@ -219,7 +219,7 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    public bool getisRotating()
+    public bool getIsRotating()
     {
         return isRotatingFlag;
     }

@@ -82,7 +82,7 @@ public class RoundTests {
 		string round = Play.run ("click RollLeft") + Play.waitFor ("sound: CubeAdd");
 		Assert.InRange (round.IndexOf ("sound: Rotate"), 0, round.IndexOf ("sound: Success"));
 		Play.run ("wait 1");
-		Assert.False (Play.find<PlayerController> ().getisRotating ());
+		Assert.False (Play.find<PlayerController> ().getIsRotating ());
 		Assert.Contains ("sound: Rotate", Play.run ("click RollLeft", "wait 0.1"));
 	}
 
