@@ -638,9 +638,7 @@ public class FrontWallSpawnerScript : MonoBehaviour
         holePosListCurrIndex = 0;
         if (holePosListCurrIndex == holePosListTotalIndex)
         {
-            Vector3 myVector = new Vector3();
-            myVector = playerCubePositionsList[0].transform.position;
-            holePositionsList.Add(myVector);
+            holePositionsList.Add(playerCubePositionsList[0].transform.position);
             holePosListCurrIndex++;
             holePosListTotalIndex++;
         }
@@ -668,9 +666,7 @@ public class FrontWallSpawnerScript : MonoBehaviour
             {
                 if (holePosListCurrIndex == holePosListTotalIndex)
                 {
-                    Vector3 myVector = new Vector3();
-                    myVector = playerCubePositionsList[i].transform.position;
-                    holePositionsList.Add(myVector);
+                    holePositionsList.Add(playerCubePositionsList[i].transform.position);
                     holePosListCurrIndex++;
                     holePosListTotalIndex++;
                 }
@@ -691,9 +687,7 @@ public class FrontWallSpawnerScript : MonoBehaviour
             {
                 if (holePosListBakCurrIndex == holePosListBakTotalIndex)
                 {
-                    Vector3 myVector = new Vector3();
-                    myVector = holePositionsList[i];
-                    holePositionsListBackup.Add(myVector);
+                    holePositionsListBackup.Add(holePositionsList[i]);
                     holePosListBakCurrIndex++;
                     holePosListBakTotalIndex++;
                 }

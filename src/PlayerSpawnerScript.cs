@@ -382,9 +382,7 @@ public class PlayerSpawnerScript : MonoBehaviour
 
         for (int i = 0; i < currIndex; i++)
         {
-            Vector3 temp = new Vector3();
-            temp = playerCubeList[i].transform.position;
-            positions.Add(temp);
+            positions.Add(playerCubeList[i].transform.position);
         }
 
         bool breakoutFlag = false;
