@@ -186,7 +186,7 @@ public class FrontWallSpawnerScript : MonoBehaviour
     /// Example: x from -1 to 2 and y from 0 to 1 give the centre (0.5, 0.5) and a size of (3 + 7) /
     /// 2 = 5.
     /// </summary>
-    void setUpMinimap(float lengthX, float lengthY, float xLength, float yLength)
+    void setUpMinimap(float sumX, float sumY, float xLength, float yLength)
     {
         if (minimapCam == null)
         {
@@ -200,8 +200,8 @@ public class FrontWallSpawnerScript : MonoBehaviour
 
         Vector3 pos = minimapCameraObject.transform.position;
 
-        pos.x = lengthX/2;
-        pos.y = lengthY/2;
+        pos.x = sumX/2;
+        pos.y = sumY/2;
 
         minimapCameraObject.transform.position = pos;
     }
