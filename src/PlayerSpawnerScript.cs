@@ -394,13 +394,13 @@ public class PlayerSpawnerScript : MonoBehaviour
             {
                 Vector3 tempPos = playerCubeList[i].transform.position;
 
-                Vector3 tempPos1 = playerCubeList[0].transform.position;
+                Vector3 firstCubePos = playerCubeList[0].transform.position;
 
                 switch (selectedFace)
                 {
                     case 1:
                         tempPos.y = tempPos.y - (spawnBounceSpeed * Time.deltaTime);
-                        if (tempPos1.y < -0.33f)
+                        if (firstCubePos.y < -0.33f)
                         {
                             skipFlag = true;
                             breakoutFlag = true;
@@ -408,7 +408,7 @@ public class PlayerSpawnerScript : MonoBehaviour
                         break;
                     case 2:
                         tempPos.x = tempPos.x - (spawnBounceSpeed * Time.deltaTime);
-                        if (tempPos1.x < -0.33f)
+                        if (firstCubePos.x < -0.33f)
                         {
                             skipFlag = true;
                             breakoutFlag = true;
@@ -416,7 +416,7 @@ public class PlayerSpawnerScript : MonoBehaviour
                         break;
                     case 3:
                         tempPos.y = tempPos.y + (spawnBounceSpeed * Time.deltaTime);
-                        if (tempPos1.y > 0.33f)
+                        if (firstCubePos.y > 0.33f)
                         {
                             skipFlag = true;
                             breakoutFlag = true;
@@ -425,7 +425,7 @@ public class PlayerSpawnerScript : MonoBehaviour
                     case 4:
                         tempPos.x = tempPos.x + (spawnBounceSpeed * Time.deltaTime);
 
-                        if (tempPos1.x > 0.33f)
+                        if (firstCubePos.x > 0.33f)
                         {
                             skipFlag = true;
                             breakoutFlag = true;
@@ -433,7 +433,7 @@ public class PlayerSpawnerScript : MonoBehaviour
                         break;
                     case 5:
                         tempPos.z = tempPos.z - (spawnBounceSpeed * Time.deltaTime);
-                        if (tempPos1.z < -0.33f)
+                        if (firstCubePos.z < -0.33f)
                         {
                             skipFlag = true;
                             breakoutFlag = true;
@@ -441,7 +441,7 @@ public class PlayerSpawnerScript : MonoBehaviour
                         break;
                     case 6:
                         tempPos.z = tempPos.z + (spawnBounceSpeed * Time.deltaTime);
-                        if (tempPos1.z > 0.33f)
+                        if (firstCubePos.z > 0.33f)
                         {
                             skipFlag = true;
                             breakoutFlag = true;
@@ -469,14 +469,14 @@ public class PlayerSpawnerScript : MonoBehaviour
             {
                 Vector3 tempPos = playerCubeList[i].transform.position;
 
-                Vector3 tempPos1 = playerCubeList[0].transform.position;
+                Vector3 firstCubePos = playerCubeList[0].transform.position;
 
 
                 switch (selectedFace)
                 {
                     case 1:
                         tempPos.y = tempPos.y + (spawnBounceSpeed * Time.deltaTime);
-                        if (tempPos1.y > 0.0f)
+                        if (firstCubePos.y > 0.0f)
                         {
                             skipFlag = true;
                             breakoutFlag = true;
@@ -484,7 +484,7 @@ public class PlayerSpawnerScript : MonoBehaviour
                         break;
                     case 2:
                         tempPos.x = tempPos.x + (spawnBounceSpeed * Time.deltaTime);
-                        if (tempPos1.x > 0.0f)
+                        if (firstCubePos.x > 0.0f)
                         {
                             skipFlag = true;
                             breakoutFlag = true;
@@ -492,7 +492,7 @@ public class PlayerSpawnerScript : MonoBehaviour
                         break;
                     case 3:
                         tempPos.y = tempPos.y - (spawnBounceSpeed * Time.deltaTime);
-                        if (tempPos1.y < 0.0f)
+                        if (firstCubePos.y < 0.0f)
                         {
                             skipFlag = true;
                             breakoutFlag = true;
@@ -500,7 +500,7 @@ public class PlayerSpawnerScript : MonoBehaviour
                         break;
                     case 4:
                         tempPos.x = tempPos.x - (spawnBounceSpeed * Time.deltaTime);
-                        if (tempPos1.x < 0.0f)
+                        if (firstCubePos.x < 0.0f)
                         {
                             skipFlag = true;
                             breakoutFlag = true;
@@ -508,7 +508,7 @@ public class PlayerSpawnerScript : MonoBehaviour
                         break;
                     case 5:
                         tempPos.z = tempPos.z + (spawnBounceSpeed * Time.deltaTime);
-                        if (tempPos1.z > 0.0f)
+                        if (firstCubePos.z > 0.0f)
                         {
                             skipFlag = true;
                             breakoutFlag = true;
@@ -516,7 +516,7 @@ public class PlayerSpawnerScript : MonoBehaviour
                         break;
                     case 6:
                         tempPos.z = tempPos.z - (spawnBounceSpeed * Time.deltaTime);
-                        if (tempPos1.z < 0.0f)
+                        if (firstCubePos.z < 0.0f)
                         {
                             skipFlag = true;
                             breakoutFlag = true;
