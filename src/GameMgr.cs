@@ -196,11 +196,11 @@ public class GameMgr : MonoBehaviour {
 		int points = cubes;
 		bool quickSolveFlag = InfoCanvasScript.instance.getQuickSolveBonus ();
 		if (quickSolveFlag) {
-			points += 5;
+			points += ScoreCanvasScript.quickSolveBonusPoints;
 		}
 		ScoreCanvasScript.instance.doQuickSolveScoreUpAnimation (quickSolveFlag);
 		if (perfectFitFlag) {
-			points += 5;
+			points += ScoreCanvasScript.perfectFitBonusPoints;
 		}
 		ScoreCanvasScript.instance.doPerfectFitScoreUpAnimation (perfectFitFlag);
 		if (checkpointFlag) {

@@ -9,8 +9,8 @@ using UnityEngine.UI;
 public class ScoreCanvasScript : MonoBehaviour {
 	public static ScoreCanvasScript instance;
 
-	private const int quickSolveBonusPoints = 5;
-	private const int perfectFitBonusPoints = 5;
+	public const int quickSolveBonusPoints = 5;
+	public const int perfectFitBonusPoints = 5;
 
 	public GameObject Score;
 	private Animator scoreAnimator;
